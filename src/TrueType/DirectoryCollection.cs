@@ -258,7 +258,7 @@ namespace Obmevel.Utils.TrueType {
                 s = offset + size;
             while (_size + s - i > _capacity)
                 Grow();
-            ShiftRight(index, s);
+            ShiftRight(index, s - i);
             while (i < s) {
                 _buffer[index] = buffer[i];
                 index++;

@@ -378,7 +378,7 @@ namespace Obmevel.Utils.TrueType {
                 _descriptor.FontFlags = flags;
 
                 // Font widths
-                int maxGlyphId = _tableHHea.NumberOfHMetrics;
+                int maxGlyphId = _tableMaxP.NumGlyphs;
                 if (_tableCMap.Win != null) {
                     int i = 0;
                     int segCount = _tableCMap.Win.SegCountX2 / 2;

@@ -1,0 +1,35 @@
+using System;
+using System.IO;
+
+namespace Obmevel.Utils.Example
+{
+	/// <summary>
+	/// Runs one of the library's jobs from the command line.
+	/// </summary>
+	public class Program
+	{
+		public static int Main( string[] args )
+		{
+			if( args.Length == 4 && args[0] == "font" ) return FontMode( args[1], args[2], args[3] );
+			Console.Error.WriteLine( "usage: Obmevel.Utils.Example.exe font FILE TEXT OUT.ttf" );
+			return 2;
+		}
+
+		// Loads a font, prints its metrics and each character's glyph, then writes a subset.
+		private static int FontMode( string file, string text, string output )
+		{
+			TrueType.Font font = new TrueType.Font( file );
+			Console.WriteLine( "name: {0}", font.Name );
+			Console.WriteLine( "ascent: {0} descent: {1} height: {2} style: {3}", font.Ascent, font.Descent, font.Height, font.Style );
+			foreach( char ch in text )
+			{
+				Console.WriteLine( "'{0}' U+{1:X4}: glyph {2} width {3} name {4}", ch, (int)ch, font.GlyphId( ch ), font.GlyphWidth( ch ), font.AGLName( ch ) );
+				font.ActiveGlyphs.Add( font.GlyphId( ch ), font.GlyphId( ch ) );
+			}
+			font.Subset();
+			using( FileStream stream = new FileStream( output, FileMode.Create ) ) stream.Write( font.Image, 0, font.ImageSize );
+			Console.WriteLine( "subset: {0} bytes to {1}", font.ImageSize, output );
+			return 0;
+		}
+	}
+}

@@ -1,0 +1,90 @@
+using System;
+
+namespace Obmevel.Utils.Collections {
+    /// <summary>
+    /// This class implements a growing array of integers.
+    /// </summary>
+    public class IntArray {
+
+        #region Own Members
+
+        /// <summary>
+        /// Buffer
+        /// </summary>
+        private int[] _buffer;
+
+        /// <summary>
+        /// Size
+        /// </summary>
+        private int _size;
+
+        #endregion
+
+        #region Constructors
+
+        /// <summary>
+        /// Default constructor
+        /// </summary>
+        public IntArray()
+            : this(10)
+        {
+        }
+
+        /// <summary>
+        /// Main constructor
+        /// </summary>
+        /// <param name="capacity">Initial capacity</param>
+        public IntArray(int capacity) {
+            _buffer = new int[capacity > 0 ? capacity : 1];
+            _size = 0;
+        }
+
+        #endregion
+
+        #region Properties
+
+        /// <summary>
+        /// Size
+        /// </summary>
+        public int Size {
+            get { return _size; }
+        }
+
+        /// <summary>
+        /// Indexer
+        /// </summary>
+        public int this[int index] {
+            get { return _buffer[index]; }
+            set { _buffer[index] = value; }
+        }
+
+        #endregion
+
+        #region Public Methods
+
+        /// <summary>
+        /// Add element
+        /// </summary>
+        /// <param name="value">Value</param>
+        /// <returns>Position of added element</returns>
+        public int Add(int value) {
+            if (_size >= _buffer.Length) {
+                int[] nv = new int[_buffer.Length * 2];
+                System.Array.Copy(_buffer, nv, _size);
+                _buffer = nv;
+            }
+            _buffer[_size] = value;
+            _size++;
+            return(_size - 1);
+        }
+
+        /// <summary>
+        /// Sort elements in ascending order
+        /// </summary>
+        public void Sort() {
+            System.Array.Sort(_buffer, 0, _size);
+        }
+
+        #endregion
+    }
+}
