@@ -11,7 +11,9 @@ namespace Obmevel.Utils.Example
 		public static int Main( string[] args )
 		{
 			if( args.Length == 4 && args[0] == "font" ) return FontMode( args[1], args[2], args[3] );
+			if( args.Length == 5 && args[0] == "wmf" ) return WmfMode( args[1], args[2], int.Parse( args[3] ), int.Parse( args[4] ) );
 			Console.Error.WriteLine( "usage: Obmevel.Utils.Example.exe font FILE TEXT OUT.ttf" );
+			Console.Error.WriteLine( "       Obmevel.Utils.Example.exe wmf FILE.wmf OUT.png WIDTH HEIGHT" );
 			return 2;
 		}
 
@@ -29,6 +31,27 @@ namespace Obmevel.Utils.Example
 			font.Subset();
 			using( FileStream stream = new FileStream( output, FileMode.Create ) ) stream.Write( font.Image, 0, font.ImageSize );
 			Console.WriteLine( "subset: {0} bytes to {1}", font.ImageSize, output );
+			return 0;
+		}
+
+		// Plays a metafile onto a white bitmap of the given size and saves it as PNG.
+		private static int WmfMode( string file, string output, int width, int height )
+		{
+			WMF.Metafile metafile = new WMF.Metafile();
+			metafile.Stream = new WMF.InputStream();
+			metafile.Stream.Buffer = File.ReadAllBytes( file );
+			using( System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap( width, height ) )
+			{
+				using( System.Drawing.Graphics graphics = System.Drawing.Graphics.FromImage( bitmap ) )
+				{
+					graphics.Clear( System.Drawing.Color.White );
+					graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
+					metafile.Callback = new GraphicsCallback( graphics );
+					metafile.Playback();
+				}
+				bitmap.Save( output, System.Drawing.Imaging.ImageFormat.Png );
+			}
+			Console.WriteLine( "rendered {0} to {1}", file, output );
 			return 0;
 		}
 	}

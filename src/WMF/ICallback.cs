@@ -9,9 +9,9 @@ namespace Obmevel.Utils.WMF
 	/// </summary>
 	public interface ICallback
 	{
-		void SelectPen(Pen pen);
-		void SelectBrush(Brush brush);
-		void SelectFont(Font font);
+		void SelectPen(System.Drawing.Pen pen);
+		void SelectBrush(System.Drawing.Brush brush);
+		void SelectFont(System.Drawing.Font font);
 
 		/// <summary>
 		/// SaveState and RestoreState calls should be paired, restoring in reverse order.

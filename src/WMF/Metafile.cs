@@ -365,9 +365,9 @@ namespace Obmevel.Utils.WMF
 									state = 0;
 									// A negative index restores that many levels back; a positive
 									// one restores down to that depth. Both are clamped to the
-									// stack, and a result of zero stops playback.
+									// stack, and a result of zero changes nothing.
 									if( index < 0 ) state = System.Math.Min( -index, _states.Size ); else state = System.Math.Max( _states.Size - index, 0 );
-									if( state == 0 ) return;
+									if( state == 0 ) break;
 									for( i = 0; i < state; i++ )
 									{
 										_callback.RestoreState();

@@ -15,11 +15,12 @@ namespace Obmevel.Utils.WMF
 			dx = x2 - x1;
 			dy = y2 - y1;
 			if( dx == 0.0F && dy > 0.0F ) return 90.0F;
-			if( dx == 0.0F && dy < 0.0F ) return -90.0F;
+			if( dx == 0.0F && dy < 0.0F ) return 270.0F;
+			if( dx == 0.0F ) return 0.0F;
 			// Atan of the absolute slope gives the first-quadrant angle, which is then moved into
 			// the right quadrant below.
 			theta = System.Math.Atan( System.Math.Abs( dy / dx ) );
-			if( dy > 0.0F && dx < 0.0F ) theta = System.Math.PI - theta;
+			if( dy >= 0.0F && dx < 0.0F ) theta = System.Math.PI - theta;
 			if( dy < 0.0F && dx < 0.0F ) theta = System.Math.PI + theta;
 			if( dy < 0.0F && dx > 0.0F ) theta = System.Math.PI * 2.0 - theta;
 
