@@ -12,8 +12,10 @@ namespace Obmevel.Utils.Example
 		{
 			if( args.Length == 4 && args[0] == "font" ) return FontMode( args[1], args[2], args[3] );
 			if( args.Length == 5 && args[0] == "wmf" ) return WmfMode( args[1], args[2], int.Parse( args[3] ), int.Parse( args[4] ) );
+			if( args.Length == 2 && args[0] == "rtf" ) return RtfMode( args[1] );
 			Console.Error.WriteLine( "usage: Obmevel.Utils.Example.exe font FILE TEXT OUT.ttf" );
 			Console.Error.WriteLine( "       Obmevel.Utils.Example.exe wmf FILE.wmf OUT.png WIDTH HEIGHT" );
+			Console.Error.WriteLine( "       Obmevel.Utils.Example.exe rtf FILE.rtf" );
 			return 2;
 		}
 
@@ -52,6 +54,19 @@ namespace Obmevel.Utils.Example
 				bitmap.Save( output, System.Drawing.Imaging.ImageFormat.Png );
 			}
 			Console.WriteLine( "rendered {0} to {1}", file, output );
+			return 0;
+		}
+
+		// Reads an RTF document and prints its info, paragraphs and pictures.
+		private static int RtfMode( string file )
+		{
+			RTF.Reader reader = new RTF.Reader();
+			using( FileStream stream = File.OpenRead( file ) )
+			{
+				reader.Stream = stream;
+				reader.Callback = new RtfPrinter();
+				reader.Parse();
+			}
 			return 0;
 		}
 	}
