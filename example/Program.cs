@@ -19,10 +19,11 @@ namespace Obmevel.Utils.Example
 			return 2;
 		}
 
-		// Loads a font, prints its metrics and each character's glyph, then writes a subset.
+		// Loads a font file or an installed family, prints its metrics and each character's glyph, then writes a subset.
 		private static int FontMode( string file, string text, string output )
 		{
-			TrueType.Font font = new TrueType.Font( file );
+			// An argument that is no file names an installed family, read through GDI.
+			TrueType.Font font = File.Exists( file ) ? new TrueType.Font( file ) : new TrueType.Font( new System.Drawing.Font( file, 12 ) );
 			Console.WriteLine( "name: {0}", font.Name );
 			Console.WriteLine( "ascent: {0} descent: {1} height: {2} style: {3}", font.Ascent, font.Descent, font.Height, font.Style );
 			foreach( char ch in text )

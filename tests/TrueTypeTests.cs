@@ -70,6 +70,17 @@ namespace Obmevel.Utils.Tests
 		}
 
 		[Fact]
+		public void LoadsInstalledFontThroughGdi()
+		{
+			System.Drawing.Font regular = new System.Drawing.Font( "DejaVu Sans", 12 );
+			Obmevel.Utils.TrueType.Font sans = new Obmevel.Utils.TrueType.Font( regular );
+			Assert.Equal( "DejaVuSans", sans.Name );
+			Assert.Equal( new FileInfo( Fonts + "DejaVuSans.ttf" ).Length, sans.ImageSize );
+			Assert.Equal( "DejaVuSans-Bold", new Obmevel.Utils.TrueType.Font( new System.Drawing.Font( "DejaVu Sans", 12, FontStyle.Bold ) ).Name );
+			Assert.Equal( "DejaVu Sans", regular.FontFamily.Name );		// the caller's font outlives the GDI calls
+		}
+
+		[Fact]
 		public void DirectoryCollectionInsertsAndRemovesRanges()
 		{
 			Directory[] d = new Directory[6];
