@@ -10,14 +10,9 @@ namespace Obmevel.Utils.TrueType {
         #region Own Members
 
         /// <summary>
-        /// Buffer
+        /// Written bytes
         /// </summary>
-        private byte[] _buffer;
-
-        /// <summary>
-        /// Size
-        /// </summary>
-        private int _size;
+        private Collections.ByteArray _data;
 
         #endregion
 
@@ -28,8 +23,7 @@ namespace Obmevel.Utils.TrueType {
         /// </summary>
         public OutputStream()
         {
-            _buffer = new byte[1024];
-            _size = 0;
+            _data = new Collections.ByteArray();
         }
 
         #endregion
@@ -41,7 +35,7 @@ namespace Obmevel.Utils.TrueType {
         /// </summary>
         public byte[] Buffer
         {
-            get { return _buffer; }
+            get { return _data.Buffer; }
         }
 
         /// <summary>
@@ -49,27 +43,7 @@ namespace Obmevel.Utils.TrueType {
         /// </summary>
         public int Size
         {
-            get { return _size; }
-        }
-
-        #endregion
-
-        #region Private Methods
-
-        /// <summary>
-        /// Makes room for more bytes
-        /// </summary>
-        /// <param name="size">Count of bytes to add</param>
-        private void Reserve(int size)
-        {
-            int capacity = _buffer.Length;
-            while (_size + size > capacity)
-                capacity += capacity;
-            if (capacity > _buffer.Length) {
-                byte[] nv = new byte[capacity];
-                System.Array.Copy(_buffer, nv, _size);
-                _buffer = nv;
-            }
+            get { return _data.Size; }
         }
 
         #endregion
@@ -82,9 +56,7 @@ namespace Obmevel.Utils.TrueType {
         /// <param name="value">Value</param>
         public void WriteUnsignedShort(ushort value)
         {
-            Reserve(2);
-            _buffer[_size++] = (byte) (value >> 8);
-            _buffer[_size++] = (byte) value;
+            _data.Add(new byte[] { (byte) (value >> 8), (byte) value }, 0, 2);
         }
 
         /// <summary>
@@ -103,9 +75,7 @@ namespace Obmevel.Utils.TrueType {
         /// <param name="block">Block</param>
         public void WriteBlock(byte[] block)
         {
-            Reserve(block.Length);
-            System.Array.Copy(block, 0, _buffer, _size, block.Length);
-            _size += block.Length;
+            _data.Add(block, 0, block.Length);
         }
 
         #endregion
