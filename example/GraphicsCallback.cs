@@ -65,7 +65,7 @@ namespace Obmevel.Utils.Example
 			for( int i = 0; i < count; i++ )
 			{
 				_graphics.DrawString( text[i].ToString(), _font, brush, x, y, StringFormat.GenericTypographic );
-				x += StringWidth( text, i + 1 ) - StringWidth( text, i ) ;
+				x += StringWidth( new char[] { text[i] }, 1 );
 			}
 		}
 

@@ -18,6 +18,7 @@ namespace Obmevel.Utils.RTF
 		private byte[] _buffer;
 		private int _position;
 		private System.Text.Decoder _decoder;
+		private byte[] _byte;
 		private char[] _chars;
 		private int _skip;
 		private bool _groupStart;
@@ -57,6 +58,7 @@ namespace Obmevel.Utils.RTF
 			_colors = new System.Collections.Generic.List<System.Drawing.Color>();
 			_state = new State.State();
 			_states = new System.Collections.Generic.Stack<State.State>();
+			_byte = new byte[1];
 			_chars = new char[2];
 			_text = new System.Text.StringBuilder();
 			_skip = 0;
@@ -127,7 +129,8 @@ namespace Obmevel.Utils.RTF
 		private void Text( byte c )
 		{
 			if( _skip > 0 ) { _skip--; return; }
-			if( _decoder.GetChars( new byte[] { c }, 0, 1, _chars, 0 ) == 1 ) Char( _chars[0] );
+			_byte[0] = c;
+			if( _decoder.GetChars( _byte, 0, 1, _chars, 0 ) == 1 ) Char( _chars[0] );
 		}
 
 		/// <summary>

@@ -14,7 +14,7 @@ namespace Obmevel.Utils.WMF
 
 		public void Load( InputStream stream )
 		{
-			int start, headerSize, width, height, bits, colors, stride, row, x, y, value, shift;
+			int start, headerSize, width, height, rows, bits, colors, stride, row, x, y, value, shift;
 			int[] palette, pixels;
 			System.Drawing.Imaging.BitmapData data;
 
@@ -22,6 +22,7 @@ namespace Obmevel.Utils.WMF
 			headerSize = stream.ReadInt();
 			width = stream.ReadInt();
 			height = stream.ReadInt();
+			rows = System.Math.Abs( height );
 			stream.Position += 2;
 			bits = stream.ReadShort();
 			stream.Position = start + 32;
@@ -33,9 +34,9 @@ namespace Obmevel.Utils.WMF
 			palette = new int[colors];
 			for( x = 0; x < colors; x++ ) palette[x] = stream.ReadInt() | unchecked( (int)0xFF000000 );
 
-			pixels = new int[width * System.Math.Abs( height )];
+			pixels = new int[width * rows];
 			stride = ( width * bits + 31 ) / 32 * 4;
-			for( row = 0; row < System.Math.Abs( height ); row++ )
+			for( row = 0; row < rows; row++ )
 			{
 				start = stream.Position;
 				y = height > 0 ? height - 1 - row : row;
@@ -58,10 +59,10 @@ namespace Obmevel.Utils.WMF
 				stream.Position = start + stride;
 			}
 
-			_bitmap = new System.Drawing.Bitmap( width, System.Math.Abs( height ), System.Drawing.Imaging.PixelFormat.Format32bppArgb );
-			data = _bitmap.LockBits( new System.Drawing.Rectangle( 0, 0, width, System.Math.Abs( height ) ),
+			_bitmap = new System.Drawing.Bitmap( width, rows, System.Drawing.Imaging.PixelFormat.Format32bppArgb );
+			data = _bitmap.LockBits( new System.Drawing.Rectangle( 0, 0, width, rows ),
 				System.Drawing.Imaging.ImageLockMode.WriteOnly, System.Drawing.Imaging.PixelFormat.Format32bppArgb );
-			for( y = 0; y < System.Math.Abs( height ); y++ )
+			for( y = 0; y < rows; y++ )
 				System.Runtime.InteropServices.Marshal.Copy( pixels, y * width, data.Scan0 + y * data.Stride, width );
 			_bitmap.UnlockBits( data );
 		}
