@@ -61,7 +61,7 @@ namespace Obmevel.Utils.Tests
 			private void Log( string name, params float[] values ) { Calls.Add( name + " " + string.Join( " ", System.Array.ConvertAll( values, v => v.ToString( "0.##" ) ) ) ); }
 
 			public void SelectPen( System.Drawing.Pen pen ) { Calls.Add( pen == null ? "Pen null" : "Pen " + pen.Color.Name + " " + pen.Width.ToString( "0.##" ) ); }
-			public void SelectBrush( System.Drawing.Brush brush ) { Calls.Add( "Brush " + ( brush is SolidBrush ? ( (SolidBrush)brush ).Color.Name : "" + brush ) ); }
+			public void SelectBrush( System.Drawing.Brush brush ) { Calls.Add( "Brush " + ( brush is SolidBrush ? ( (SolidBrush)brush ).Color.ToArgb().ToString( "x8" ) : "" + brush ) ); }
 			public void SelectFont( System.Drawing.Font font ) { Calls.Add( "Font " + font.Style + " " + font.Size.ToString( "0.##" ) ); }
 			public void SaveState() { Calls.Add( "Save " ); }
 			public void RestoreState() { Calls.Add( "Restore " ); }
@@ -97,12 +97,14 @@ namespace Obmevel.Utils.Tests
 				.Record( 0x02FB, -200, 0, 0, 0, 700, new byte[] { 1, 0, 0, 0, 0, 0, 0, 0 }, "DejaVu Sans\0" ).Record( 0x012D, 2 )
 				.Rectangle()
 				.Record( 0x0325, 3, 0, 0, 200, 400, 400, 0 )
+				.Record( 0x0521, 2, "Hi", 600, 100 )
 				.Record( 0x0209, new byte[] { 0, 0, 128, 0 } )
 				.Record( 0x0521, 2, "Hi", 600, 100 )
 				.Play();
 			Assert.Equal( new[] {
 				"Brush ffff0000", "Pen ff000080 2", "Rectangle 5 10 25 10",
 				"Pen ff000080 2", "Lines 0 20010 20",
+				"Font Bold, Italic 10", "Brush ff000000", "Text Hi 5 22",
 				"Font Bold, Italic 10", "Brush ff000080", "Text Hi 5 22" }, calls );
 		}
 

@@ -38,6 +38,8 @@ namespace Obmevel.Utils.WMF
 			_state.Font = new Font();
 			_state.Brush = new Brush();
 			_state.Pen = new Pen();
+			_state.TextColor = System.Drawing.Color.Black;
+			_state.BackColor = System.Drawing.Color.White;
 			_states = new Collections.Stack();
 			// Handle table: deleted objects leave null slots that Add reuses, so record indices
 			// stay stable.
