@@ -24,6 +24,11 @@ namespace Obmevel.Utils.Example
 		{
 			// An argument that is no file names an installed family, read through GDI.
 			TrueType.Font font = File.Exists( file ) ? new TrueType.Font( file ) : new TrueType.Font( new System.Drawing.Font( file, 12 ) );
+			if( font.Corrupted )
+			{
+				Console.Error.WriteLine( "{0}: no usable TrueType font", file );
+				return 1;
+			}
 			Console.WriteLine( "name: {0}", font.Name );
 			Console.WriteLine( "ascent: {0} descent: {1} height: {2} style: {3}", font.Ascent, font.Descent, font.Height, font.Style );
 			foreach( char ch in text )
