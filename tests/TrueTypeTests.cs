@@ -46,6 +46,7 @@ namespace Obmevel.Utils.Tests
 			Obmevel.Utils.TrueType.Font font = new Obmevel.Utils.TrueType.Font( Fonts + "DejaVuSansMono.ttf" );
 			int[] original = font.TableLoca.Offsets;
 			font.ActiveGlyphs.Add( 171, 171 );		// é: a composite of e (72) and acute (118)
+			font.ActiveGlyphs.Add( 408, 408 );		// ǟ: macron (113) over ä (166), itself a composite of a (68) and dieresis (106)
 			font.Subset();
 			string path = Path.GetTempFileName();
 			using( FileStream stream = new FileStream( path, FileMode.Create ) ) stream.Write( font.Image, 0, font.ImageSize );
@@ -64,7 +65,7 @@ namespace Obmevel.Utils.Tests
 			Assert.Equal( original.Length, loca.Length );
 			for( int g = 0; g + 1 < loca.Length; g++ )
 			{
-				bool kept = g == 0 || g == 72 || g == 118 || g == 171;
+				bool kept = System.Array.IndexOf( new[] { 0, 68, 72, 106, 113, 118, 166, 171, 408 }, g ) >= 0;
 				Assert.Equal( kept ? original[g + 1] - original[g] : 0, loca[g + 1] - loca[g] );
 			}
 		}
@@ -85,8 +86,9 @@ namespace Obmevel.Utils.Tests
 		{
 			Directory[] d = new Directory[6];
 			for( int i = 0; i < d.Length; i++ ) d[i] = new Directory();
-			DirectoryCollection c = new DirectoryCollection( 2 );
-			c.Add( new Directory[] { d[0], d[1], d[2] } );
+			DirectoryCollection c = new DirectoryCollection( 0 );
+			c.Add( d[0] );
+			c.Add( new Directory[] { d[1], d[2] } );
 			c.Insert( d, 3, 2, 1 );
 			Assert.Equal( new[] { d[0], d[3], d[4], d[1], d[2] }, Contents( c ) );
 			c.Remove( 1, 2 );

@@ -94,7 +94,7 @@ namespace Obmevel.Utils.TrueType {
         /// </summary>
         private void Grow() {
             if (_growCapacity == 0)
-                _capacity += _capacity;
+                _capacity += _capacity > 0 ? _capacity : 1;
             else
                 _capacity += _growCapacity;
             Directory[] nv = new Directory[_capacity];

@@ -345,10 +345,10 @@ namespace Obmevel.Utils.TrueType {
 
                 // Font cap height
                 if (_tableOS2.SCapHeight > 0)
-                    _descriptor.FontCapHeight = _tableOS2.SCapHeight;
+                    _descriptor.FontCapHeight = ValueToPoints(_tableOS2.SCapHeight, true);
 
                 // Font stem vertical
-                float lfW = _tableOS2.USWeightClass / 65;
+                float lfW = _tableOS2.USWeightClass / 65.0F;
                 _descriptor.FontStemVertical = (int) (50.0F + lfW * lfW + 0.5F);
 
                 // Font bounding box
@@ -741,8 +741,7 @@ namespace Obmevel.Utils.TrueType {
             input.Position = tgf;
 
             s = 0;
-            k = g.Size;
-            while (s < k) {
+            while (s < g.Size) {
                 i = g[s];
                 if (GlyphInBounds(i, tgf) && _tableLoca.Offsets[i] != _tableLoca.Offsets[i + 1]) {
                     j = _tableLoca.Offsets[i];
@@ -864,7 +863,8 @@ namespace Obmevel.Utils.TrueType {
             k = tl.Size;
             while (s < k) {
                 byte[] tag = (byte[]) tl[s];
-                Directory di = FindDirectory(tag);
+                int idi = _directories.IndexOf(tag);
+                Directory di = idi >= 0 ? _directories[idi] : null;
                 if (di != null)
                     t++;
                 s++;
@@ -885,7 +885,8 @@ namespace Obmevel.Utils.TrueType {
             k = tl.Size;
             while (s < k) {
                 byte[] tag = (byte[]) tl[s];
-                Directory di = FindDirectory(tag);
+                int idi = _directories.IndexOf(tag);
+                Directory di = idi >= 0 ? _directories[idi] : null;
                 if (di != null) {
                     output.WriteBlock(tag);
                     if (Utils.Equal(tag, Defs.TagGlyf)) {
@@ -914,7 +915,8 @@ namespace Obmevel.Utils.TrueType {
             k = tl.Size;
             while (s < k) {
                 byte[] tag = (byte[]) tl[s];
-                Directory di = FindDirectory(tag);
+                int idi = _directories.IndexOf(tag);
+                Directory di = idi >= 0 ? _directories[idi] : null;
                 if (di != null) {
                     if (Utils.Equal(tag, Defs.TagGlyf)) {
                         output.WriteBlock(glyf);
