@@ -141,6 +141,20 @@ namespace Obmevel.Utils.Tests
 		}
 
 		[Fact]
+		public void TextIsDecodedWithTheCodePageOfItsFontCharset()
+		{
+			// Bytes C8 E8 are Čč in code page 1250, Θθ in 1253 and Èè in 1252.
+			foreach( KeyValuePair<byte, string> charset in new Dictionary<byte, string> { { 0xEE, "Čč" }, { 0xA1, "Θθ" }, { 0xA2, "Èè" } } )
+			{
+				List<string> calls = new Builder()
+					.Record( 0x02FB, -200, 0, 0, 0, 400, new byte[] { 0, 0, 0, charset.Key, 0, 0, 0, 0 }, "DejaVu Sans\0" ).Record( 0x012D, 0 )
+					.Record( 0x0521, 2, new byte[] { 0xC8, 0xE8 }, 600, 100 )
+					.Play();
+				Assert.Equal( "Text " + charset.Value + " 5 22", Only( "Text", calls )[0] );
+			}
+		}
+
+		[Fact]
 		public void AngleRunsCounterClockwiseInEachQuadrant()
 		{
 			Assert.Equal( 45F, WMF.Utils.Angle( 0, 0, 1, 1 ), 3 );

@@ -77,6 +77,7 @@ namespace Obmevel.Utils.WMF
 			System.Drawing.PointF[] points;
 			Collections.Array polygons;
 			System.Drawing.Brush hbrush;
+			System.Drawing.Pen hpen;
 			System.Drawing.Color color;
 			Brush brush;
 			Font font;
@@ -421,10 +422,12 @@ namespace Obmevel.Utils.WMF
 									rwidth = _state.TranslateX( rwidth );
 									hbrush = new System.Drawing.SolidBrush( color );
 									_callback.SelectBrush( hbrush );
-									_callback.SelectPen( new System.Drawing.Pen( color ) );
+									hpen = new System.Drawing.Pen( color );
+									_callback.SelectPen( hpen );
 									// A half-unit square stands in for one pixel.
 									_callback.FillRectangle( rwidth, rheight, 0.5F, 0.5F );
 									if( hbrush != null ) hbrush.Dispose();
+									hpen.Dispose();
 									break;
 
 					case 0x0106:	flags = _stream.ReadShort();
@@ -607,12 +610,12 @@ namespace Obmevel.Utils.WMF
 			{
 				case 0xBA:	cp = 1257; break;
 				case 0xCC:	cp = 1251; break;
-				case 0xEE:	cp = 1252; break;
-				case 0xA2:	cp = 1253; break;
-				case 0xA3:	cp = 1254; break;
-				case 0xB2:	cp = 862; break;
-				case 0xB3:	cp = 710; break;
-				case 0xFE:	cp = 437; break;
+				case 0xEE:	cp = 1250; break;
+				case 0xA1:	cp = 1253; break;
+				case 0xA2:	cp = 1254; break;
+				case 0xB1:	cp = 1255; break;
+				case 0xB2:	cp = 1256; break;
+				case 0xFF:	cp = 437; break;
 				default:		cp = 0; break;
 			}
 
@@ -666,6 +669,7 @@ namespace Obmevel.Utils.WMF
 					_callback.RestoreState();
 				}
 				if( hbrush1 != null ) hbrush1.Dispose();
+				if( hpen != null ) hpen.Dispose();
 			}
 		/* Draw text */
 			hbrush2 = new System.Drawing.SolidBrush( _state.TextColor );
