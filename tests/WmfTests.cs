@@ -143,7 +143,7 @@ namespace Obmevel.Utils.Tests
 		[Fact]
 		public void TextIsDecodedWithTheCodePageOfItsFontCharset()
 		{
-			// Bytes C8 E8 are Čč in code page 1250, Θθ in 1253 and Èè in 1252.
+			// Bytes C8 E8 are Čč in code page 1250, Θθ in 1253 and Èè in 1254 (Turkish), as in 1252.
 			foreach( KeyValuePair<byte, string> charset in new Dictionary<byte, string> { { 0xEE, "Čč" }, { 0xA1, "Θθ" }, { 0xA2, "Èè" } } )
 			{
 				List<string> calls = new Builder()
