@@ -331,10 +331,10 @@ namespace Obmevel.Utils.TrueType {
 
                 // Font ascent, descent and height
                 if (_tableHead.UnitsPerEm != 0) {
-                    _ascent = (float) _tableOS2.USWinAscent / (float) _tableHead.UnitsPerEm;
-                    _descent = (float) _tableOS2.USWinDescent / (float) _tableHead.UnitsPerEm;
+                    _ascent = (float) _tableOS2.USWinAscent / _tableHead.UnitsPerEm;
+                    _descent = (float) _tableOS2.USWinDescent / _tableHead.UnitsPerEm;
                     _height = (float) (_tableOS2.USWinAscent + _tableOS2.USWinDescent) /
-                        (float) _tableHead.UnitsPerEm;
+                        _tableHead.UnitsPerEm;
                 }
 
                 // Font ascent
@@ -359,7 +359,7 @@ namespace Obmevel.Utils.TrueType {
                 _descriptor.FontBBox = new RectangleF(llx, lly, urx, ury);
 
                 // Font Italic angle
-                _descriptor.FontItalicAngle = (float) _tablePost.ItalicAngle / 65536.0F;
+                _descriptor.FontItalicAngle = _tablePost.ItalicAngle / 65536.0F;
 
                 // Font flags
                 bool fixedWidth = _tablePost.IsFixedPitch != 0;
@@ -390,17 +390,16 @@ namespace Obmevel.Utils.TrueType {
                         if (_tableOS2.Version > 0 && (_tableOS2.ULCodePageRange[0] & 0x80000000) == 0x80000000)
                             in_0XF000_0XF0FF = true;
                     while (i < segCount) {
-                        int start_start = _tableCMap.Win.StartCount[i];
-                        int end_start = _tableCMap.Win.EndCount[i];
-                        int startCode_start = start_start;
+                        int start = _tableCMap.Win.StartCount[i];
+                        int end = _tableCMap.Win.EndCount[i];
 
-                        for (int startCode = startCode_start; startCode <= end_start; startCode++) {
+                        for (int startCode = start; startCode <= end; startCode++) {
 
                             int glyphId = 0;
                             if (_tableCMap.Win.IdRangeOffs[i] == 0)
                                 glyphId = (startCode + _tableCMap.Win.IdDelta[i]) & 0xFFFF;
                             else {
-                                int index = (_tableCMap.Win.IdRangeOffs[i] / 2 + (startCode - start_start) - (segCount - i));
+                                int index = (_tableCMap.Win.IdRangeOffs[i] / 2 + (startCode - start) - (segCount - i));
                                 if (index >= 0 && index < glyphIdArrayLength)
                                     if (_tableCMap.Win.GlyphIdArray[index] != 0)
                                         glyphId = (_tableCMap.Win.GlyphIdArray[index] + _tableCMap.Win.IdDelta[i]) & 0xFFFF;
@@ -698,7 +697,7 @@ namespace Obmevel.Utils.TrueType {
         {
             int points = 0;
             if (_tableHead.UnitsPerEm != 0) {
-                float fpt = (float) (value * 1000) / (float) _tableHead.UnitsPerEm;
+                float fpt = (float) (value * 1000) / _tableHead.UnitsPerEm;
                 if (round)
                     if (fpt < 0.0F)
                         fpt = fpt - 0.5F;
@@ -890,12 +889,12 @@ namespace Obmevel.Utils.TrueType {
                 if (di != null) {
                     output.WriteBlock(tag);
                     if (Utils.Equal(tag, Defs.TagGlyf)) {
-                        output.WriteUnsignedInt((uint) Utils.Checksum(glyf));
+                        output.WriteUnsignedInt(Utils.Checksum(glyf));
                         t = sg;
                     }
                     else
                         if (Utils.Equal(tag, Defs.TagLoca)) {
-                            output.WriteUnsignedInt((uint) Utils.Checksum(nloca));
+                            output.WriteUnsignedInt(Utils.Checksum(nloca));
                             t = sl;
                         }
                         else {
