@@ -65,14 +65,14 @@ namespace Obmevel.Utils.WMF
 		{
 		/* Process all records */
 			uint marker;
-			float left, top, right, bottom, width, height, wwidth, wheight;
+			float left, top, right, bottom, width, height, unitsPerInch;
 			int position, size, n;
 			int function, flags;
-			int count, length, i, index, state, odd;
+			int count, length, i, index, levels, padded;
 			int[] dx;
 			byte[] buffer;
-			float t, r, b, l, p1, p2;
-			float x, y, x1, y1, x2, y2, w, h, dy, dd, rwidth, rheight;
+			float p1, p2;
+			float x, y, x1, y1, x2, y2, w, h, rwidth, rheight;
 			float angle1, angle2;
 			System.Drawing.PointF[] points;
 			Collections.Array polygons;
@@ -99,20 +99,20 @@ namespace Obmevel.Utils.WMF
 				bottom = _stream.ReadShort();
 				width = right - left;
 				height = bottom - top;
-				wwidth = _stream.ReadShort();
+				unitsPerInch = _stream.ReadShort();
 				// Any zero here would divide by zero in the scale below, so playback stops with
 				// nothing drawn.
 				if( width  == 0 ) return;
 				if( height == 0 ) return;
-				if( wwidth == 0 ) return;
+				if( unitsPerInch == 0 ) return;
 				_state.OffsetX = left;
 				_state.OffsetY = top;
 				_state.ExtentX = width;
 				_state.ExtentY = height;
 				// Worked example: bounds 0..1440 with 1440 units gives 1440 / 1440 * 72 / 100 *
 				// 100 = 72 output units per inch-sized span at the default scale.
-				_state.ScaleX = width  / wwidth * 72 / 100 * _scale;
-				_state.ScaleY = height / wwidth * 72 / 100 * _scale;
+				_state.ScaleX = width  / unitsPerInch * 72 / 100 * _scale;
+				_state.ScaleY = height / unitsPerInch * 72 / 100 * _scale;
 				_measured = true;
 				_stream.Position += 10;
 			}
@@ -143,75 +143,69 @@ namespace Obmevel.Utils.WMF
 					case 0x01F9:	Add( new Object() );
 									break;
 
-					case 0x0830:	t = _state.TranslateY( _stream.ReadShort() );
-									r = _state.TranslateX( _stream.ReadShort() );
-									b = _state.TranslateY( _stream.ReadShort() );
-									l = _state.TranslateX( _stream.ReadShort() );
-									p2 = _state.TranslateY( _stream.ReadShort() );
-									p1 = _state.TranslateX( _stream.ReadShort() );
-									y2 = _state.TranslateY( _stream.ReadShort() );
+					case 0x0830:	y2 = _state.TranslateY( _stream.ReadShort() );
 									x2 = _state.TranslateX( _stream.ReadShort() );
+									y1 = _state.TranslateY( _stream.ReadShort() );
+									x1 = _state.TranslateX( _stream.ReadShort() );
+									bottom = _state.TranslateY( _stream.ReadShort() );
+									right = _state.TranslateX( _stream.ReadShort() );
+									top = _state.TranslateY( _stream.ReadShort() );
+									left = _state.TranslateX( _stream.ReadShort() );
 									// Fields come bottom-up, in reverse order; the bounding box
 									// centre gives the origin for both radial angles, and the Y
 									// differences are flipped so angles run counter-clockwise.
-									x = (x2 + p1) / 2.0F;
-									y = (y2 + p2) / 2.0F;
-									angle1 = Utils.Angle( 0, 0, l - x, y - b );
-									angle2 = Utils.Angle( 0, 0, r - x, y - t );
-									x1 = x2;
-									y1 = y2;
-									w = p1 - x2;
-									h = p2 - y2;
+									x = (left + right) / 2.0F;
+									y = (top + bottom) / 2.0F;
+									angle1 = Utils.Angle( 0, 0, x1 - x, y - y1 );
+									angle2 = Utils.Angle( 0, 0, x2 - x, y - y2 );
+									w = right - left;
+									h = bottom - top;
 									hbrush = _state.Brush.InternalBrush( _state );
 									_callback.SelectBrush( hbrush );
 									_callback.SelectPen( _state.Pen.InternalPen( _state ) );
-									_callback.FillChord( x1, y1, w, h, angle1, angle2 );
+									_callback.FillChord( left, top, w, h, angle1, angle2 );
 									// The renderer only borrows the brush for this call, so it is
 									// released straight away; a null brush (hollow) is simply
 									// skipped.
 									if( hbrush != null ) hbrush.Dispose();
 									break;
 
-					case 0x0817:	t = _state.TranslateY( _stream.ReadShort() );
-									r = _state.TranslateX( _stream.ReadShort() );
-									b = _state.TranslateY( _stream.ReadShort() );
-									l = _state.TranslateX( _stream.ReadShort() );
-									p2 = _state.TranslateY( _stream.ReadShort() );
-									p1 = _state.TranslateX( _stream.ReadShort() );
-									y2 = _state.TranslateY( _stream.ReadShort() );
+					case 0x0817:	y2 = _state.TranslateY( _stream.ReadShort() );
 									x2 = _state.TranslateX( _stream.ReadShort() );
-									x = (x2 + p1) / 2.0F;
-									y = (y2 + p2) / 2.0F;
-									angle1 = Utils.Angle( 0, 0, l - x, y - b );
-									angle2 = Utils.Angle( 0, 0, r - x, y - t );
-									x1 = x2;
-									y1 = y2;
-									w = p1 - x2;
-									h = p2 - y2;
+									y1 = _state.TranslateY( _stream.ReadShort() );
+									x1 = _state.TranslateX( _stream.ReadShort() );
+									bottom = _state.TranslateY( _stream.ReadShort() );
+									right = _state.TranslateX( _stream.ReadShort() );
+									top = _state.TranslateY( _stream.ReadShort() );
+									left = _state.TranslateX( _stream.ReadShort() );
+									x = (left + right) / 2.0F;
+									y = (top + bottom) / 2.0F;
+									angle1 = Utils.Angle( 0, 0, x1 - x, y - y1 );
+									angle2 = Utils.Angle( 0, 0, x2 - x, y - y2 );
+									w = right - left;
+									h = bottom - top;
 									_callback.SelectPen( _state.Pen.InternalPen( _state ) );
-									_callback.DrawArc( x1, y1, w, h, angle1, angle2 );
+									_callback.DrawArc( left, top, w, h, angle1, angle2 );
 									break;
 
-					case 0x081A:	t = _state.TranslateY( _stream.ReadShort() );
-									r = _state.TranslateX( _stream.ReadShort() );
-									b = _state.TranslateY( _stream.ReadShort() );
-									l = _state.TranslateX( _stream.ReadShort() );
-									p2 = _state.TranslateY( _stream.ReadShort() );
-									p1 = _state.TranslateX( _stream.ReadShort() );
-									y2 = _state.TranslateY( _stream.ReadShort() );
+					case 0x081A:	y2 = _state.TranslateY( _stream.ReadShort() );
 									x2 = _state.TranslateX( _stream.ReadShort() );
-									x = (x2 + p1) / 2.0F;
-									y = (y2 + p2) / 2.0F;
-									angle1 = Utils.Angle( 0, 0, l - x, y - b );
-									angle2 = Utils.Angle( 0, 0, r - x, y - t );
-									x1 = x2;
-									y1 = y2;
-									w = p1 - x2;
-									h = p2 - y2;
+									y1 = _state.TranslateY( _stream.ReadShort() );
+									x1 = _state.TranslateX( _stream.ReadShort() );
+									bottom = _state.TranslateY( _stream.ReadShort() );
+									right = _state.TranslateX( _stream.ReadShort() );
+									top = _state.TranslateY( _stream.ReadShort() );
+									left = _state.TranslateX( _stream.ReadShort() );
+									x = (left + right) / 2.0F;
+									y = (top + bottom) / 2.0F;
+									angle1 = Utils.Angle( 0, 0, x1 - x, y - y1 );
+									angle2 = Utils.Angle( 0, 0, x2 - x, y - y2 );
+									w = right - left;
+									h = bottom - top;
 									hbrush = _state.Brush.InternalBrush( _state );
 									_callback.SelectBrush( hbrush );
 									_callback.SelectPen( _state.Pen.InternalPen( _state ) );
-									_callback.FillArc( x1, y1, w, h, angle1, angle2 );
+									_callback.FillArc( left, top, w, h, angle1, angle2 );
 									if( hbrush != null ) hbrush.Dispose();
 									break;
 
@@ -248,38 +242,36 @@ namespace Obmevel.Utils.WMF
 					case 0x01F0:	Remove( _stream.ReadShort() );
 									break;
 
-					case 0x0418:	t = _state.TranslateY( _stream.ReadShort() );
-									r = _state.TranslateX( _stream.ReadShort() );
-									b = _state.TranslateY( _stream.ReadShort() );
-									l = _state.TranslateX( _stream.ReadShort() );
-									x = l;
-									y = b;
-									w = r - l;
-									h = t - b;
+					case 0x0418:	bottom = _state.TranslateY( _stream.ReadShort() );
+									right = _state.TranslateX( _stream.ReadShort() );
+									top = _state.TranslateY( _stream.ReadShort() );
+									left = _state.TranslateX( _stream.ReadShort() );
+									w = right - left;
+									h = bottom - top;
 									hbrush = _state.Brush.InternalBrush( _state );
 									_callback.SelectBrush( hbrush );
 									_callback.SelectPen( _state.Pen.InternalPen( _state ) );
-									_callback.FillEllipse( x, y, w, h );
+									_callback.FillEllipse( left, top, w, h );
 									if( hbrush != null ) hbrush.Dispose();
 									break;
 
-					case 0x0213:	rheight = _stream.ReadShort();
-									rwidth = _stream.ReadShort();
+					case 0x0213:	y = _stream.ReadShort();
+									x = _stream.ReadShort();
 									// The previous position is stored untranslated and is
 									// converted here; the new one is stored untranslated too, so
 									// later offset or extent changes still apply.
-									width = _state.TranslateY( _state.Position.Y );
-									height = _state.TranslateX( _state.Position.X );
-									top = _state.TranslateY( rheight );
-									left = _state.TranslateX( rwidth );
+									y1 = _state.TranslateY( _state.Position.Y );
+									x1 = _state.TranslateX( _state.Position.X );
+									y2 = _state.TranslateY( y );
+									x2 = _state.TranslateX( x );
 									_callback.SelectPen( _state.Pen.InternalPen( _state ) );
-									_callback.DrawLine( height, width, left, top );
-									_state.Position = new System.Drawing.PointF( rwidth, rheight );
+									_callback.DrawLine( x1, y1, x2, y2 );
+									_state.Position = new System.Drawing.PointF( x, y );
 									break;
 
-					case 0x0214:	rheight = _stream.ReadShort();
-									rwidth = _stream.ReadShort();
-									_state.Position = new System.Drawing.PointF( rwidth, rheight );
+					case 0x0214:	y = _stream.ReadShort();
+									x = _stream.ReadShort();
+									_state.Position = new System.Drawing.PointF( x, y );
 									break;
 
 					case 0x0324:	count = _stream.ReadShort();
@@ -310,11 +302,11 @@ namespace Obmevel.Utils.WMF
 									points = new System.Drawing.PointF[count];
 									for( i = 0; i < count; i++ )
 									{
-										wwidth = _stream.ReadShort();
-										wheight = _stream.ReadShort();
-										if( i == count - 1 ) _state.Position = new System.Drawing.PointF( wwidth, wheight );
-										points[i].X = _state.TranslateX( wwidth );
-										points[i].Y = _state.TranslateY( wheight );
+										p1 = _stream.ReadShort();
+										p2 = _stream.ReadShort();
+										if( i == count - 1 ) _state.Position = new System.Drawing.PointF( p1, p2 );
+										points[i].X = _state.TranslateX( p1 );
+										points[i].Y = _state.TranslateY( p2 );
 									}
 									_callback.SelectPen( _state.Pen.InternalPen( _state ) );
 									_callback.DrawLines( points );
@@ -349,29 +341,26 @@ namespace Obmevel.Utils.WMF
 									if( hbrush != null ) hbrush.Dispose();
 									break;
 
-					case 0x041B:	t = _state.TranslateY( _stream.ReadShort() );
-									r = _state.TranslateX( _stream.ReadShort() );
-									b = _state.TranslateY( _stream.ReadShort() );
-									l = _state.TranslateX( _stream.ReadShort() );
-									x = l;
-									y = b;
-									w = r - l;
-									h = t - b;
+					case 0x041B:	bottom = _state.TranslateY( _stream.ReadShort() );
+									right = _state.TranslateX( _stream.ReadShort() );
+									top = _state.TranslateY( _stream.ReadShort() );
+									left = _state.TranslateX( _stream.ReadShort() );
+									w = right - left;
+									h = bottom - top;
 									hbrush = _state.Brush.InternalBrush( _state );
 									_callback.SelectBrush( hbrush );
 									_callback.SelectPen( _state.Pen.InternalPen( _state ) );
-									_callback.FillRectangle( x, y, w, h );
+									_callback.FillRectangle( left, top, w, h );
 									if( hbrush != null ) hbrush.Dispose();
 									break;
 
 					case 0x0127:	index = _stream.ReadShort();
-									state = 0;
 									// A negative index restores that many levels back; a positive
 									// one restores down to that depth. Both are clamped to the
 									// stack, and a result of zero changes nothing.
-									if( index < 0 ) state = System.Math.Min( -index, _states.Size ); else state = System.Math.Max( _states.Size - index, 0 );
-									if( state == 0 ) break;
-									for( i = 0; i < state; i++ )
+									if( index < 0 ) levels = System.Math.Min( -index, _states.Size ); else levels = System.Math.Max( _states.Size - index, 0 );
+									if( levels == 0 ) break;
+									for( i = 0; i < levels; i++ )
 									{
 										_callback.RestoreState();
 										_state = (State)_states.Pop();
@@ -381,18 +370,16 @@ namespace Obmevel.Utils.WMF
 					// Corner sizes are lengths, so only scaling applies, not the origin offset.
 					case 0x061C:	rheight = _stream.ReadShort() * _state.ScaleY / _state.ExtentY;
 									rwidth  = _stream.ReadShort() * _state.ScaleX / _state.ExtentX;
-									top    = _state.TranslateY( _stream.ReadShort() );
-									right  = _state.TranslateX( _stream.ReadShort() );
 									bottom = _state.TranslateY( _stream.ReadShort() );
+									right  = _state.TranslateX( _stream.ReadShort() );
+									top    = _state.TranslateY( _stream.ReadShort() );
 									left   = _state.TranslateX( _stream.ReadShort() );
-									x = left;
-									y = bottom;
 									w = right - left;
-									h = top - bottom;
+									h = bottom - top;
 									hbrush = _state.Brush.InternalBrush( _state );
 									_callback.SelectBrush( hbrush );
 									_callback.SelectPen( _state.Pen.InternalPen( _state ) );
-									_callback.FillRoundRect( x, y, w, h, rwidth, rheight );
+									_callback.FillRoundRect( left, top, w, h, rwidth, rheight );
 									if( hbrush != null ) hbrush.Dispose();
 									break;
 
@@ -415,17 +402,17 @@ namespace Obmevel.Utils.WMF
 									break;
 
 					case 0x041F:	color = _stream.ReadColor();
-									rheight = _stream.ReadShort();
-									rwidth = _stream.ReadShort();
-									_state.Position = new System.Drawing.PointF( rwidth, rheight );
-									rheight = _state.TranslateY( rheight );
-									rwidth = _state.TranslateX( rwidth );
+									y = _stream.ReadShort();
+									x = _stream.ReadShort();
+									_state.Position = new System.Drawing.PointF( x, y );
+									y = _state.TranslateY( y );
+									x = _state.TranslateX( x );
 									hbrush = new System.Drawing.SolidBrush( color );
 									_callback.SelectBrush( hbrush );
 									hpen = new System.Drawing.Pen( color );
 									_callback.SelectPen( hpen );
 									// A half-unit square stands in for one pixel.
-									_callback.FillRectangle( rwidth, rheight, 0.5F, 0.5F );
+									_callback.FillRectangle( x, y, 0.5F, 0.5F );
 									if( hbrush != null ) hbrush.Dispose();
 									hpen.Dispose();
 									break;
@@ -467,16 +454,16 @@ namespace Obmevel.Utils.WMF
 									for( i = 0; i < count; i++ ) buffer[i] = _stream.ReadByte();
 									// Strings are padded to an even byte count; 3 bytes round up
 									// to 4, so one pad byte is skipped.
-									odd = count + 1 & 0xFFFE;
-									_stream.Position += odd - count;
-									x = _stream.ReadShort();
+									padded = count + 1 & 0xFFFE;
+									_stream.Position += padded - count;
 									y = _stream.ReadShort();
+									x = _stream.ReadShort();
 									// When bit 0 of the alignment is set, text is drawn at the
 									// current position instead of at the given coordinates.
-									if( (_state.TextAlignment & 1) == 1 ) { x = _state.Position.Y; y = _state.Position.X; }
-									x = _state.TranslateY( x );
-									y = _state.TranslateX( y );
-									DrawText( y, x, buffer, count, null );
+									if( (_state.TextAlignment & 1) == 1 ) { y = _state.Position.Y; x = _state.Position.X; }
+									y = _state.TranslateY( y );
+									x = _state.TranslateX( x );
+									DrawText( x, y, buffer, count, null );
 									break;
 
 					case 0x0A32:	y = _stream.ReadShort();
@@ -492,8 +479,8 @@ namespace Obmevel.Utils.WMF
 									if( !Fits( count, 1, n ) ) break;
 									buffer = new byte[count];
 									for( i = 0; i < count; i++ ) buffer[i] = _stream.ReadByte();
-									odd = count + 1 & 0xFFFE;
-									_stream.Position += odd - count;
+									padded = count + 1 & 0xFFFE;
+									_stream.Position += padded - count;
 									dx = null;
 									// Per-character advances are optional; they are read only if
 									// the record still has room for all of them.
@@ -506,18 +493,18 @@ namespace Obmevel.Utils.WMF
 									break;
 
 					case 0x0F43:	_stream.Position += 14;
-									dd = _stream.ReadShort();
-									dy = _stream.ReadShort();
-									x = _stream.ReadShort();
+									h = _stream.ReadShort();
+									w = _stream.ReadShort();
 									y = _stream.ReadShort();
+									x = _stream.ReadShort();
 									// Destination size is a length, so only scaling applies.
-									dd = dd * _state.ScaleY / _state.ExtentY;
-									dy = dy * _state.ScaleX / _state.ExtentX;
-									x = _state.TranslateY( x );
-									y = _state.TranslateX( y );
+									h = h * _state.ScaleY / _state.ExtentY;
+									w = w * _state.ScaleX / _state.ExtentX;
+									y = _state.TranslateY( y );
+									x = _state.TranslateX( x );
 									bitmap = new Bitmap();
 									bitmap.Load( _stream );
-									_callback.DrawImage( bitmap.InternalBitmap, y, x, dy, dd );
+									_callback.DrawImage( bitmap.InternalBitmap, x, y, w, h );
 									break;
 
 					default:		break;
