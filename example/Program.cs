@@ -4,7 +4,7 @@ using System.IO;
 namespace Obmevel.Utils.Example
 {
 	/// <summary>
-	/// Runs one of the library's jobs from the command line.
+	/// Runs the library's font, metafile or RTF reading from the command line.
 	/// </summary>
 	public class Program
 	{
