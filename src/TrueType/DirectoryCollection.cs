@@ -306,6 +306,16 @@ namespace Obmevel.Utils.TrueType {
             return(-1);
         }
 
+        /// <summary>
+        /// Search directory
+        /// </summary>
+        /// <param name="tag">Table tag</param>
+        /// <returns>Directory, or null if the collection lacks the table</returns>
+        public Directory Find(byte[] tag) {
+            int i = IndexOf(tag);
+            return(i >= 0 ? _buffer[i] : null);
+        }
+
         #endregion
     }
 }

@@ -678,11 +678,8 @@ namespace Obmevel.Utils.TrueType {
         /// <returns>Directory</returns>
         public Directory FindDirectory(byte[] tag)
         {
-            Directory di = null;
-            int idi = _directories.IndexOf(tag);
-            if (idi >= 0)
-                di = _directories[idi];
-            else
+            Directory di = _directories.Find(tag);
+            if (di == null)
                 _corrupted = true;
             return(di);
         }
@@ -862,8 +859,7 @@ namespace Obmevel.Utils.TrueType {
             k = tl.Size;
             while (s < k) {
                 byte[] tag = (byte[]) tl[s];
-                int idi = _directories.IndexOf(tag);
-                Directory di = idi >= 0 ? _directories[idi] : null;
+                Directory di = _directories.Find(tag);
                 if (di != null)
                     t++;
                 s++;
@@ -884,8 +880,7 @@ namespace Obmevel.Utils.TrueType {
             k = tl.Size;
             while (s < k) {
                 byte[] tag = (byte[]) tl[s];
-                int idi = _directories.IndexOf(tag);
-                Directory di = idi >= 0 ? _directories[idi] : null;
+                Directory di = _directories.Find(tag);
                 if (di != null) {
                     output.WriteBlock(tag);
                     if (Utils.Equal(tag, Defs.TagGlyf)) {
@@ -914,8 +909,7 @@ namespace Obmevel.Utils.TrueType {
             k = tl.Size;
             while (s < k) {
                 byte[] tag = (byte[]) tl[s];
-                int idi = _directories.IndexOf(tag);
-                Directory di = idi >= 0 ? _directories[idi] : null;
+                Directory di = _directories.Find(tag);
                 if (di != null) {
                     if (Utils.Equal(tag, Defs.TagGlyf)) {
                         output.WriteBlock(glyf);
